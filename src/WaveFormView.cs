@@ -374,10 +374,11 @@ namespace Encore.BL.Summarization.PTD.View
                 return false;
             }
 
-            // The start is clamped first, and the end is then measured from the clamped start with
-            // the old duration. The duration is cut only by how far that end passes midnight.
+            // A start before the day is clamped to midnight, and the duration loses what the clamp
+            // cut. The duration is then cut by how far the end passes the next midnight.
             if (info.StartTime < day)
             {
+                info.Duration = info.Duration - (day - info.StartTime);
                 info.StartTime = day;
             }
 
