@@ -92,8 +92,8 @@ namespace Encore.DAL.PatientTherapyData
                 return false;
             }
 
-            using (NpgsqlCommand command2 = Command("SELECT name, value FROM device_setting WHERE interaction_id = @id", result.InteractionId))
-            using (NpgsqlDataReader reader = command2.ExecuteReader())
+            using (NpgsqlCommand settingsCommand = Command("SELECT name, value FROM device_setting WHERE interaction_id = @id", result.InteractionId))
+            using (NpgsqlDataReader reader = settingsCommand.ExecuteReader())
             {
                 while (reader.Read())
                 {
@@ -101,8 +101,8 @@ namespace Encore.DAL.PatientTherapyData
                 }
             }
 
-            using (NpgsqlCommand command3 = Command("SELECT device_time, date_offset FROM date_offset WHERE patient_id = @id", patientId))
-            using (NpgsqlDataReader reader = command3.ExecuteReader())
+            using (NpgsqlCommand offsetsCommand = Command("SELECT device_time, date_offset FROM date_offset WHERE patient_id = @id", patientId))
+            using (NpgsqlDataReader reader = offsetsCommand.ExecuteReader())
             {
                 while (reader.Read())
                 {
