@@ -7,7 +7,11 @@ if ! ls /usr/lib/postgresql/*/bin/postgres >/dev/null 2>&1; then
     apt-get update
     DEBIAN_FRONTEND=noninteractive apt-get install -y postgresql
 fi
-service postgresql start
+if ! pg_isready -q -h localhost; then
+    # A machine restored from a snapshot can keep a socket lock whose pid now names another process.
+    pgrep -x postgres >/dev/null || rm -f /var/run/postgresql/.s.PGSQL.*.lock
+    service postgresql start
+fi
 until pg_isready -q -h localhost; do sleep 1; done
 
 admin() { runuser -u postgres -- psql -v ON_ERROR_STOP=1 -qtA "$@"; }
